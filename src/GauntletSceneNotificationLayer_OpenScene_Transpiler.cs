@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using System.Reflection.Emit;
+using HarmonyLib;
+using TaleWorlds.CampaignSystem;
+
+namespace BannerColorPersistence
+{
+    [HarmonyPatch(typeof(SandBox.GauntletUI.GauntletSceneNotificationLayer), "OpenScene")]
+    internal class GauntletSceneNotificationLayer_OpenScene_Transpiler
+    {
+        /// <summary>
+        /// Inside OpenScene, each virtual call to MapFaction is redirected to Hero.Clan, so scene
+        /// notifications show clan colours rather than kingdom colours.
+        /// </summary>
+        private static IEnumerable<CodeInstruction> Transpiler(IEnumerable<CodeInstruction> instructions)
+        {
+            var getClanMethod = AccessTools.PropertyGetter(typeof(Hero), nameof(Hero.Clan));
+            foreach (var x in instructions)
+            {
+                if (x.opcode == OpCodes.Callvirt)
+                {
+                    if ((x.operand as System.Reflection.MethodInfo)?.Name == "get_MapFaction")
+                    {
+                        // The swap relies on the call target taking no arguments, so the stack
+                        // stays the same.
+                        x.operand = getClanMethod;
+                    }
+                }
+            }
+            
+            return instructions;
+        }
+    }
+}

@@ -1,0 +1,46 @@
+using HarmonyLib;
+using TaleWorlds.CampaignSystem;
+using TaleWorlds.MountAndBlade;
+
+namespace BannerColorPersistence
+{
+    [HarmonyPatch(typeof(Mission), "SpawnAgent")]
+    internal class Mission_SpawnAgent
+    {
+        /// <summary>
+        /// Only clothing colours are changed; returning true always lets the spawn go ahead.
+        /// </summary>
+        private static bool Prefix(ref AgentBuildData agentBuildData)
+        {
+            var agentOrigin = agentBuildData.AgentData.AgentOrigin;
+            // Each origin type carries its own Party, so they are matched one by one; any other
+            // origin keeps its colours.
+            if (agentOrigin is SimpleAgentOrigin origin)
+            {
+                if (origin.Party != null && PersistColorSubModule.ShouldUseClanColor(origin.Party.LeaderHero))
+                {
+                    agentBuildData.ClothingColor1(origin.Party.LeaderHero.Clan.Color);
+                    agentBuildData.ClothingColor2(origin.Party.LeaderHero.Clan.Color2);
+                }
+            }
+            else if (agentOrigin is PartyAgentOrigin origin2)
+            {
+                if (origin2.Party != null && PersistColorSubModule.ShouldUseClanColor(origin2.Party.LeaderHero))
+                {
+                    agentBuildData.ClothingColor1(origin2.Party.LeaderHero.Clan.Color);
+                    agentBuildData.ClothingColor2(origin2.Party.LeaderHero.Clan.Color2);
+                }
+            }
+            else if (agentOrigin is PartyGroupAgentOrigin origin3)
+            {
+                if (origin3.Party != null && PersistColorSubModule.ShouldUseClanColor(origin3.Party.LeaderHero))
+                {
+                    agentBuildData.ClothingColor1(origin3.Party.LeaderHero.Clan.Color);
+                    agentBuildData.ClothingColor2(origin3.Party.LeaderHero.Clan.Color2);
+                }
+            }
+
+            return true;
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using HarmonyLib;
+using TaleWorlds.CampaignSystem.PartyScreenLogic;
+using TaleWorlds.CampaignSystem.ViewModelCollection;
+using TaleWorlds.Core;
+
+namespace BannerColorPersistence
+{
+    [HarmonyPatch(typeof(PartyCharacterVM), "GetCharacterCode")]
+    internal class PartyCharacterVM_GetCharacterCode
+    {
+        private static void Postfix(PartyCharacterVM __instance, TaleWorlds.CampaignSystem.CharacterObject character, PartyRosterSide side, ref TaleWorlds.Core.CharacterCode __result)
+        {
+            // Every non-prisoner on the right-hand roster takes the player clan's colours, with no
+            // config check.
+            if (side == PartyRosterSide.Right && __instance.Troops != null && !__instance.Troops.IsPrisonRoster)
+            {
+                __result.Color1 = TaleWorlds.CampaignSystem.Clan.PlayerClan.Color;
+                __result.Color2 = TaleWorlds.CampaignSystem.Clan.PlayerClan.Color2;
+                var codeStr = __result.CreateNewCodeString();
+                __result = CharacterCode.CreateFrom(codeStr);
+            }
+        }
+    }
+}
