@@ -119,7 +119,8 @@ namespace TaleWorlds.CampaignSystem.ViewModelCollection
             return CodeOf(character);
         }
 
-        // The game's screens draw a character in the colours of its hero's map faction.
+        // The game's screens draw a character in the colours of its hero's map faction; the other
+        // screens call this, not the patched method, so only their own patch applies.
         internal static CharacterCode CodeOf(CharacterObject character)
         {
             var faction = character.HeroObject?.MapFaction;
@@ -138,6 +139,7 @@ namespace TaleWorlds.CampaignSystem.ViewModelCollection
             Paint(hero);
         }
 
+        // The other screens call this, not the patched FillFrom, so only their own patch applies.
         internal void Paint(Hero hero)
         {
             ArmorColor1 = hero?.MapFaction.Color ?? 0;
