@@ -15,8 +15,7 @@ namespace BannerColorPersistence
                 __result.Color2 = character.HeroObject.Clan.Color2;
                 // Setting the colour fields alone does not change the code string, so the code is
                 // rebuilt from a fresh string.
-                var codeStr = __result.CreateNewCodeString();
-                __result = CharacterCode.CreateFrom(codeStr);
+                __result = CharacterCode.CreateFrom(__result.CreateNewCodeString());
             }
         }
     }

@@ -15,8 +15,7 @@ namespace BannerColorPersistence
             {
                 __result.Color1 = character.HeroObject.Clan.Color;
                 __result.Color2 = character.HeroObject.Clan.Color2;
-                var codeStr = __result.CreateNewCodeString();
-                __result = CharacterCode.CreateFrom(codeStr);
+                __result = CharacterCode.CreateFrom(__result.CreateNewCodeString());
             }
         }
     }

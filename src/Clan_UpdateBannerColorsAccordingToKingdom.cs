@@ -24,16 +24,14 @@ namespace BannerColorPersistence
             
             if (__instance.Kingdom != null)
             {
-                var banner = __instance.Banner;
                 // Only the primary colour follows the kingdom; clothing colours stay the clan's
                 // own.
-                PersistColorSubModule.ChangeBannerColors(banner, __instance.Kingdom.PrimaryBannerColor);
+                PersistColorSubModule.ChangeBannerColors(__instance.Banner, __instance.Kingdom.PrimaryBannerColor);
                 return false;
             }
             
-            var banner2 = __instance.Banner;
             // With no kingdom, the banner goes back to the clan's own primary colour.
-            PersistColorSubModule.ChangeBannerColors(banner2, __instance.Color);
+            PersistColorSubModule.ChangeBannerColors(__instance.Banner, __instance.Color);
             return false;
         }
     }

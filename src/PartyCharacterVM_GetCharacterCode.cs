@@ -16,8 +16,7 @@ namespace BannerColorPersistence
             {
                 __result.Color1 = TaleWorlds.CampaignSystem.Clan.PlayerClan.Color;
                 __result.Color2 = TaleWorlds.CampaignSystem.Clan.PlayerClan.Color2;
-                var codeStr = __result.CreateNewCodeString();
-                __result = CharacterCode.CreateFrom(codeStr);
+                __result = CharacterCode.CreateFrom(__result.CreateNewCodeString());
             }
         }
     }

@@ -51,15 +51,10 @@ namespace BannerColorPersistence
 
         public static bool ShouldUseClanColor(Hero hero)
         {
-            var result = false;
             // A colour of 0 means the clan has no colour set, so the game's colours are kept.
-            if (hero?.Clan != null &&
-                (hero.Clan == Clan.PlayerClan || Config.ShouldPreventNPCBannerColorChanges) &&
-                hero.Clan.Color != 0 && hero.Clan.Color2 != 0)
-            {
-                result = true;
-            }
-            return result;
+            return hero?.Clan != null &&
+                   (hero.Clan == Clan.PlayerClan || Config.ShouldPreventNPCBannerColorChanges) &&
+                   hero.Clan.Color != 0 && hero.Clan.Color2 != 0;
         }
 
         protected override void OnSubModuleLoad()
@@ -72,8 +67,7 @@ namespace BannerColorPersistence
 
         private static void LoadConfig()
         {
-            var doesConfigExist = File.Exists(ConfigurationFilePath);
-            if (!doesConfigExist) return;
+            if (!File.Exists(ConfigurationFilePath)) return;
             try
             {
                 // A null result from the JSON (for example the literal null) falls back to
