@@ -1,4 +1,5 @@
 using HarmonyLib;
+using TaleWorlds.CampaignSystem;
 using TaleWorlds.CampaignSystem.ViewModelCollection;
 using TaleWorlds.Core;
 
@@ -7,7 +8,7 @@ namespace BannerColorPersistence
     [HarmonyPatch(typeof(CampaignUIHelper), "GetCharacterCode")]
     internal class CampaignUIHelper_GetCharacterCode
     {
-        private static void Postfix(TaleWorlds.CampaignSystem.CharacterObject character, ref TaleWorlds.Core.CharacterCode __result)
+        private static void Postfix(CharacterObject character, ref CharacterCode __result)
         {
             if (PersistColorSubModule.ShouldUseClanColor(character.HeroObject))
             {

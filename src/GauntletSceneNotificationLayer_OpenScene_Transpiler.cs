@@ -1,11 +1,13 @@
 using System.Collections.Generic;
+using System.Reflection;
 using System.Reflection.Emit;
 using HarmonyLib;
+using SandBox.GauntletUI;
 using TaleWorlds.CampaignSystem;
 
 namespace BannerColorPersistence
 {
-    [HarmonyPatch(typeof(SandBox.GauntletUI.GauntletSceneNotificationLayer), "OpenScene")]
+    [HarmonyPatch(typeof(GauntletSceneNotificationLayer), "OpenScene")]
     internal class GauntletSceneNotificationLayer_OpenScene_Transpiler
     {
         /// <summary>
@@ -19,7 +21,7 @@ namespace BannerColorPersistence
             {
                 if (x.opcode == OpCodes.Callvirt)
                 {
-                    if ((x.operand as System.Reflection.MethodInfo)?.Name == "get_MapFaction")
+                    if ((x.operand as MethodInfo)?.Name == "get_MapFaction")
                     {
                         // The swap relies on the call target taking no arguments, so the stack
                         // stays the same.
