@@ -17,15 +17,15 @@ namespace BannerColorPersistence
         private static IEnumerable<CodeInstruction> Transpiler(IEnumerable<CodeInstruction> instructions)
         {
             var getClanMethod = AccessTools.PropertyGetter(typeof(Hero), nameof(Hero.Clan));
-            foreach (var x in instructions)
+            foreach (var instruction in instructions)
             {
-                if (x.opcode == OpCodes.Callvirt)
+                if (instruction.opcode == OpCodes.Callvirt)
                 {
-                    if ((x.operand as MethodInfo)?.Name == "get_MapFaction")
+                    if ((instruction.operand as MethodInfo)?.Name == "get_MapFaction")
                     {
                         // The swap relies on the call target taking no arguments, so the stack
                         // stays the same.
-                        x.operand = getClanMethod;
+                        instruction.operand = getClanMethod;
                     }
                 }
             }

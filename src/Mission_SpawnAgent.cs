@@ -23,20 +23,20 @@ namespace BannerColorPersistence
                     agentBuildData.ClothingColor2(origin.Party.LeaderHero.Clan.Color2);
                 }
             }
-            else if (agentOrigin is PartyAgentOrigin origin2)
+            else if (agentOrigin is PartyAgentOrigin partyOrigin)
             {
-                if (origin2.Party != null && PersistColorSubModule.ShouldUseClanColor(origin2.Party.LeaderHero))
+                if (partyOrigin.Party != null && PersistColorSubModule.ShouldUseClanColor(partyOrigin.Party.LeaderHero))
                 {
-                    agentBuildData.ClothingColor1(origin2.Party.LeaderHero.Clan.Color);
-                    agentBuildData.ClothingColor2(origin2.Party.LeaderHero.Clan.Color2);
+                    agentBuildData.ClothingColor1(partyOrigin.Party.LeaderHero.Clan.Color);
+                    agentBuildData.ClothingColor2(partyOrigin.Party.LeaderHero.Clan.Color2);
                 }
             }
-            else if (agentOrigin is PartyGroupAgentOrigin origin3)
+            else if (agentOrigin is PartyGroupAgentOrigin partyGroupOrigin)
             {
-                if (origin3.Party != null && PersistColorSubModule.ShouldUseClanColor(origin3.Party.LeaderHero))
+                if (partyGroupOrigin.Party != null && PersistColorSubModule.ShouldUseClanColor(partyGroupOrigin.Party.LeaderHero))
                 {
-                    agentBuildData.ClothingColor1(origin3.Party.LeaderHero.Clan.Color);
-                    agentBuildData.ClothingColor2(origin3.Party.LeaderHero.Clan.Color2);
+                    agentBuildData.ClothingColor1(partyGroupOrigin.Party.LeaderHero.Clan.Color);
+                    agentBuildData.ClothingColor2(partyGroupOrigin.Party.LeaderHero.Clan.Color2);
                 }
             }
 
